@@ -1,4 +1,3 @@
-using GartaLin.Units;
 using UniRx;
 using uFrame.IOC;
 using uFrame.Kernel;

@@ -1,7 +1,6 @@
 using UnityEngine;
 using System.Collections;
 using UnityEngine.UI;
-using UnityEngine.SocialPlatforms;
 using GartaLin.Services;
 using Facebook.Unity;
 using System.Collections.Generic;

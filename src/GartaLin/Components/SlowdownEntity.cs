@@ -2,7 +2,6 @@ using uFrame.Kernel;
 using UnityEngine;
 using GartaLin.Services;
 using GartaLin.Classes;
-using GartaLin.Commands.Classes;
 using System;
 using System.Collections;
 using System.Collections.Generic;

@@ -95,6 +95,10 @@ namespace GartaLin.Components
             LivingBuilding[] buildings = UnityEngine.Object.FindObjectsOfType<LivingBuilding>();
             foreach(LivingBuilding building in buildings)
             {
+                if (building.workerType == workerType)
+                {
+                    uFrameKernel.Instance.Publish(new ShowTaskMarkerErrorCmd() { target = building });
+                }
             }
         }
 

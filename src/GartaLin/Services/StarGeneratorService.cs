@@ -90,8 +90,7 @@ namespace GartaLin.Services
             int typeIdx = GetTypeIndex();
 
             // The index maps to the weight arrays built in GetTypeIndex: 0 score, 1 daytime, 2
-            // level time, and 3 spell. In RELAX mode with spells, index 2 refers to spellChance,
-            // yet it becomes TIME here.
+            // level time, and 3 spell.
             if (typeIdx == 0)
             {
                 star.starType = StarResourceEntity.eStarType.SCORE;
@@ -128,7 +127,8 @@ namespace GartaLin.Services
             {
                 if (spellService.IsHaveAnySpell())
                 {
-                    return MathfHelper.SelectIndexByPriorities(new float[] { scoreChance, daytimeChance, spellChance });
+                    int idx = MathfHelper.SelectIndexByPriorities(new float[] { scoreChance, daytimeChance, spellChance });
+                    return idx == 2 ? 3 : idx;
                 }
 
                 return MathfHelper.SelectIndexByPriorities(new float[] { scoreChance, daytimeChance });

@@ -1,0 +1,17 @@
+namespace GartaLin.Classes
+{
+    /// <summary>
+    /// A house of the workers of workerType.
+    /// </summary>
+    public class LivingBuilding : ResourceMapEntity
+    {
+        public WorkerEntity.eWorkerType workerType = WorkerEntity.eWorkerType.WORKER;
+    }
+
+    /// <summary>
+    /// The level's main building.
+    /// </summary>
+    public class MainBuilding : LivingBuilding
+    {
+    }
+}

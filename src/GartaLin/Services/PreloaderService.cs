@@ -1,0 +1,26 @@
+using UnityEngine.SceneManagement;
+using uFrame.Kernel;
+
+namespace GartaLin.Services
+{
+    /// <summary>
+    /// Loads scenes by name.
+    /// </summary>
+    public class PreloaderService : SystemServiceMonoBehavior
+    {
+        public static PreloaderService instance;
+
+        public void Awake()
+        {
+            instance = this;
+        }
+
+        /// <summary>
+        /// fast: skip the loading screen; there is none here, so both load the scene alike.
+        /// </summary>
+        public void LoadScene(string name, bool fast = false)
+        {
+            SceneManager.LoadScene(name);
+        }
+    }
+}

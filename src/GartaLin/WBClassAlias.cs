@@ -1,0 +1,16 @@
+namespace GartaLin
+{
+    /// <summary>
+    /// A short alias of a class (SpellService is "ss").
+    /// </summary>
+    [System.AttributeUsage(System.AttributeTargets.Class)]
+    public class WBClassAlias : System.Attribute
+    {
+        public string alias;
+
+        public WBClassAlias(string alias)
+        {
+            this.alias = alias;
+        }
+    }
+}
