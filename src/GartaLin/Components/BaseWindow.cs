@@ -42,6 +42,17 @@ namespace GartaLin.Components {
 		}
 
 		/// <summary>
+		/// A button's answer: hides the window, then calls the callback given with it.
+		/// </summary>
+		protected void Close (System.Action callback) {
+			Hide();
+
+			if(callback != null) {
+				callback();
+			}
+		}
+
+		/// <summary>
 		/// iTween's onupdate target for fades.
 		/// </summary>
 		public void OnAlphaUpdate (float alpha) {

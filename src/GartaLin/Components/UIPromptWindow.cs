@@ -35,13 +35,5 @@ namespace GartaLin.Components {
 			cancelCallback = cancel;
 			Show();
 		}
-
-		void Close (System.Action callback) {
-			Hide();
-
-			if(callback != null) {
-				callback();
-			}
-		}
 	}
 }

@@ -174,6 +174,8 @@ namespace GartaLin.Services
         //------------------
         void InitLevelBaffs()
         {
+            // The service outlives the scene: a level's slots replace the previous level's.
+            currentSpells.Clear();
             // Format is a comma list of up to three entries, each "none" or "TYPE" or
             // "TYPE:points", e.g. "freeze:30,none,speed".
             string baffs = settingsService.levelConfig.GetString("baffs", string.Empty);
