@@ -156,7 +156,9 @@ namespace Example
 			k.AddComponent<StartHighlightService>();
 			k.AddComponent<SaleService>();
 
-			markers.original = Add<TaskMarkerEntity>(prefabs, "task_marker");
+			markers.original = Add<TaskMarkerEntity>(prefabs, "task_marker", typeof(SpriteRenderer));
+			markers.original.icon = markers.original.GetComponent<SpriteRenderer>();
+			markers.original.indexText = Label(markers.original.gameObject, "index");
 			markers.originalError = Add<TaskMarkerNoEntity>(prefabs, "task_marker_error");
 			stars.original = Add<StarResourceEntity>(prefabs, "star");
 

@@ -20,9 +20,6 @@ public class TranslationsDataBase
 		return Path.Combine(Application.streamingAssetsPath, "loc", lang);
 	}
 
-	/// <summary>
-	/// The text of key, or null where the language has none.
-	/// </summary>
 	public static string GetText(string key)
 	{
 		if (texts == null || textsLang != lang)

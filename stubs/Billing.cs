@@ -24,15 +24,12 @@ namespace UnityEngine.Purchasing
 		private static bool payNext;
 		private static Runner runner;
 
-		public static bool IsInitialized;
-
 		public static void Initialize(string[] productIds, System.Action<Product[]> onReady)
 		{
 			NextFrame(() =>
 			{
 				var sold = new List<Product>();
 				foreach (var p in catalog) if (System.Array.IndexOf(productIds, p.id) >= 0) sold.Add(p);
-				IsInitialized = true;
 				onReady?.Invoke(sold.ToArray());
 			});
 		}
@@ -48,8 +45,6 @@ namespace UnityEngine.Purchasing
 			});
 		}
 
-		public static string[] PaidProducts() { return paid.ToArray(); }
-
 		public static void Restore(System.Action<string[]> onRestored)
 		{
 			NextFrame(() => onRestored?.Invoke(paid.ToArray()));
@@ -60,7 +55,6 @@ namespace UnityEngine.Purchasing
 
 		public static void Reset()
 		{
-			IsInitialized = false;
 			payNext = false;
 			paid.Clear();
 			if (runner) runner.StopAllCoroutines();

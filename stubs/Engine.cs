@@ -22,7 +22,7 @@ namespace UnityEngine
 		internal static int frameCount;
 		internal static string activeScene = "";
 		internal static readonly HashSet<KeyCode> pendingKeys = new HashSet<KeyCode>(), frameKeys = new HashSet<KeyCode>();
-		internal static readonly bool[] mouseHeld = new bool[3], mouseDownPending = new bool[3], mouseDownFrame = new bool[3];
+		internal static readonly bool[] mouseHeld = new bool[3];
 		internal static Vector3 mousePosition;
 		internal static readonly HashSet<AudioSource> playingAudio = new HashSet<AudioSource>();
 
@@ -40,7 +40,7 @@ namespace UnityEngine
 			Time.time = Time.deltaTime = Time.unscaledDeltaTime = Time.realtimeSinceStartup = 0f;
 			Time.timeScale = 1f;
 			pendingKeys.Clear(); frameKeys.Clear(); mousePosition = Vector3.zero;
-			Array.Clear(mouseHeld); Array.Clear(mouseDownPending); Array.Clear(mouseDownFrame);
+			Array.Clear(mouseHeld);
 			Screen.width = 1280; Screen.height = 720;
 			PlayerPrefs.Open(prefsFile);
 		}
@@ -53,7 +53,6 @@ namespace UnityEngine
 			Time.time += Time.deltaTime;
 			Time.realtimeSinceStartup += dt;
 			frameKeys.Clear(); frameKeys.UnionWith(pendingKeys); pendingKeys.Clear();
-			for (int i = 0; i < 3; i++) { mouseDownFrame[i] = mouseDownPending[i]; mouseDownPending[i] = false; }
 			inFrame = true;
 			try
 			{
@@ -68,7 +67,6 @@ namespace UnityEngine
 			{
 				inFrame = false;
 				frameKeys.Clear();
-				Array.Clear(mouseDownFrame);
 			}
 		}
 
@@ -80,11 +78,7 @@ namespace UnityEngine
 
 		public static void SetMousePosition(Vector3 position) => mousePosition = position;
 		public static void PressKey(KeyCode key) => pendingKeys.Add(key);
-		public static void SetMouseButton(int button, bool held)
-		{
-			if (held && !mouseHeld[button]) mouseDownPending[button] = true;
-			mouseHeld[button] = held;
-		}
+		public static void SetMouseButton(int button, bool held) => mouseHeld[button] = held;
 
 		public static void PointerEnter(GameObject go) => Pointer<IPointerEnterHandler>(go, false, h => h.OnPointerEnter(NewEventData()));
 		public static void PointerExit(GameObject go) => Pointer<IPointerExitHandler>(go, false, h => h.OnPointerExit(NewEventData()));
@@ -101,7 +95,7 @@ namespace UnityEngine
 
 		// ---- pointer events: to the handlers on go (down/up/click bubble to the nearest parent holding one, like Unity) ----
 
-		static PointerEventData NewEventData() => new PointerEventData { position = mousePosition };
+		static PointerEventData NewEventData() => new PointerEventData();
 
 		static void Pointer<T>(GameObject go, bool bubble, Action<T> send) where T : class
 		{
@@ -183,7 +177,7 @@ namespace UnityEngine
 		static void Deactivate(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour mb) { StopCoroutines(mb, null, null); Disable(mb); }
+				if (c is MonoBehaviour mb) { StopCoroutines(mb); Disable(mb); }
 			foreach (Transform child in go.transform.children.ToArray()) Deactivate(child.gameObject);
 		}
 
@@ -336,10 +330,10 @@ namespace UnityEngine
 			coroutines.RemoveAll(c => c.done);
 		}
 
-		internal static void StopCoroutines(MonoBehaviour owner, Coroutine handle, IEnumerator routine)
+		internal static void StopCoroutines(MonoBehaviour owner)
 		{
 			foreach (Coroutine co in coroutines)
-				if (co.owner == (object)owner && !co.done && (handle == null && routine == null || co == handle || co.routine == routine))
+				if (co.owner == (object)owner && !co.done)
 					Stop(co);
 		}
 
@@ -371,7 +365,7 @@ namespace UnityEngine
 			else if (obj is Component c)
 			{
 				if (c is Transform) { Debug.LogError("Can't destroy Transform component of '" + c.name + "'."); return; }
-				if (c is MonoBehaviour mb) { StopCoroutines(mb, null, null); Disable(mb); if (mb.awoken) Call(mb, "OnDestroy"); behaviours.Remove(mb); }
+				if (c is MonoBehaviour mb) { StopCoroutines(mb); Disable(mb); if (mb.awoken) Call(mb, "OnDestroy"); behaviours.Remove(mb); }
 				if (c is AudioSource a) playingAudio.Remove(a);
 				c.go.components.Remove(c);
 				c.destroyed = true;
@@ -382,7 +376,7 @@ namespace UnityEngine
 		static void DestroyTree(GameObject go)
 		{
 			foreach (Component c in go.components.ToArray())
-				if (c is MonoBehaviour mb) { StopCoroutines(mb, null, null); if (mb.awoken) Call(mb, "OnDestroy"); }
+				if (c is MonoBehaviour mb) { StopCoroutines(mb); if (mb.awoken) Call(mb, "OnDestroy"); }
 			foreach (Transform child in go.transform.children.ToArray()) DestroyTree(child.gameObject);
 			foreach (Component c in go.components)
 			{

@@ -107,9 +107,9 @@ namespace UnityEngine
 			return default;
 		}
 
-		public T GetComponentInChildren<T>(bool includeInactive = false)
+		public T GetComponentInChildren<T>()
 		{
-			foreach (T t in InChildren<T>(includeInactive)) return t;
+			foreach (T t in InChildren<T>(false)) return t;
 			return default;
 		}
 
@@ -133,7 +133,7 @@ namespace UnityEngine
 			return c;
 		}
 
-		public void SendMessage(string methodName, object value = null, SendMessageOptions options = SendMessageOptions.RequireReceiver)
+		public void SendMessage(string methodName, object value, SendMessageOptions options = SendMessageOptions.RequireReceiver)
 			=> Engine.SendMessage(this, methodName, value, options);
 		public void SendMessage(string methodName, SendMessageOptions options) => Engine.SendMessage(this, methodName, null, options);
 	}
@@ -146,12 +146,10 @@ namespace UnityEngine
 		public override string name { get => go.name; set => go.name = value; }
 		public string tag { get => go.tag; set => go.tag = value; }
 		public T GetComponent<T>() => go.GetComponent<T>();
-		public T GetComponentInChildren<T>(bool includeInactive = false) => go.GetComponentInChildren<T>(includeInactive);
-		public T[] GetComponentsInChildren<T>(bool includeInactive = false) => go.GetComponentsInChildren<T>(includeInactive);
-		public void SendMessage(string methodName) => go.SendMessage(methodName);
+		public T GetComponentInChildren<T>() => go.GetComponentInChildren<T>();
+		public T[] GetComponentsInChildren<T>() => go.GetComponentsInChildren<T>();
 		public void SendMessage(string methodName, object value) => go.SendMessage(methodName, value);
 		public void SendMessage(string methodName, SendMessageOptions options) => go.SendMessage(methodName, options);
-		public void SendMessage(string methodName, object value, SendMessageOptions options) => go.SendMessage(methodName, value, options);
 	}
 
 	public class Behaviour : Component
@@ -171,9 +169,7 @@ namespace UnityEngine
 		internal bool awoken, started, live;
 
 		public Coroutine StartCoroutine(IEnumerator routine) => Engine.StartCoroutine(this, routine);
-		public void StopCoroutine(Coroutine routine) => Engine.StopCoroutines(this, routine, null);
-		public void StopCoroutine(IEnumerator routine) => Engine.StopCoroutines(this, null, routine);
-		public void StopAllCoroutines() => Engine.StopCoroutines(this, null, null);
+		public void StopAllCoroutines() => Engine.StopCoroutines(this);
 	}
 
 	public class Transform : Component

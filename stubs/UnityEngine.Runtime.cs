@@ -20,18 +20,15 @@ namespace UnityEngine
 
 	public enum KeyCode
 	{
-		None = 0, Return = 13, Escape = 27, Space = 32,
-		Alpha0 = 48, Alpha1, Alpha2, Alpha3, Alpha4, Alpha5, Alpha6, Alpha7, Alpha8, Alpha9,
-		A = 97, B, C, D, E, F, G, H, I, J, K, L, M, N, O, P, Q, R, S, T, U, V, W, X, Y, Z
+		Alpha1 = 49, Alpha2, Alpha3,
+		A = 97
 	}
 
 	public static class Input
 	{
 		public static Vector3 mousePosition => Engine.mousePosition;
 		public static bool GetKeyDown(KeyCode key) => Engine.frameKeys.Contains(key);
-		public static bool GetKey(KeyCode key) => Engine.frameKeys.Contains(key);
 		public static bool GetMouseButton(int button) => button >= 0 && button < 3 && Engine.mouseHeld[button];
-		public static bool GetMouseButtonDown(int button) => button >= 0 && button < 3 && Engine.mouseDownFrame[button];
 	}
 
 	public static class Screen
@@ -91,8 +88,6 @@ namespace UnityEngine
 		static string file;
 		static Dictionary<string, object> data;
 
-		internal static string Folder { get { _ = Data; return Path.GetDirectoryName(file); } }
-
 		static Dictionary<string, object> Data { get { if (data == null) Open(null); return data; } }
 
 		internal static void Open(string path)
@@ -139,15 +134,12 @@ namespace UnityEngine
 			return sb.ToString();
 		}
 
-		public static int GetInt(string key, int defaultValue = 0) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
-		public static float GetFloat(string key, float defaultValue = 0f) => Data.TryGetValue(key, out object v) && v is float f ? f : defaultValue;
-		public static string GetString(string key, string defaultValue = "") => Data.TryGetValue(key, out object v) && v is string s ? s : defaultValue;
+		public static int GetInt(string key, int defaultValue) => Data.TryGetValue(key, out object v) && v is int i ? i : defaultValue;
+		public static string GetString(string key) => Data.TryGetValue(key, out object v) && v is string s ? s : "";
 		public static void SetInt(string key, int value) => Data[key] = value;
-		public static void SetFloat(string key, float value) => Data[key] = value;
 		public static void SetString(string key, string value) => Data[key] = value ?? "";
 		public static bool HasKey(string key) => Data.ContainsKey(key);
 		public static void DeleteKey(string key) => Data.Remove(key);
-		public static void DeleteAll() => Data.Clear();
 	}
 
 	public static class Application
@@ -155,15 +147,12 @@ namespace UnityEngine
 		public static bool isPlaying => true;
 		public static bool isEditor => false;
 		public static string streamingAssetsPath => Path.Combine(AppContext.BaseDirectory, "StreamingAssets");
-		/// <summary>The folder of the PlayerPrefs file.</summary>
-		public static string persistentDataPath => PlayerPrefs.Folder;
 		public static void OpenURL(string url) => Engine.Record("url " + url);
 	}
 
 	public static class Debug
 	{
 		public static void Log(object message) => Engine.Record("log " + message);
-		public static void LogWarning(object message) => Engine.Record("warning " + message);
 		public static void LogError(object message) => Engine.Record("error " + message);
 	}
 
@@ -188,7 +177,7 @@ namespace UnityEngine
 		[NonSerialized] Material instance;
 		public Color color { get; set; } = Color.white;
 		public Sprite sprite { get; set; }
-		public Material sharedMaterial { get => shared; set { shared = value; instance = null; } }
+		public int sortingLayerID { get; set; }
 		/// <summary>The renderer's own copy of its material, made on first use (like Unity).</summary>
 		public Material material
 		{
@@ -252,8 +241,7 @@ namespace UnityEngine
 	{
 		internal Sprite() { }
 		public Texture2D texture { get; internal set; }
-		public Rect rect { get; internal set; }
-		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture, rect = rect };
+		public static Sprite Create(Texture2D texture, Rect rect, Vector2 pivot) => new Sprite { texture = texture };
 	}
 
 	public class Animator : Behaviour
@@ -280,7 +268,6 @@ namespace UnityEngine
 		[NonSerialized] bool playing;
 		public AudioClip clip { get; set; }
 		public bool loop { get; set; }
-		public float volume { get; set; } = 1f;
 		public float time { get; set; }
 		public bool isPlaying => playing;
 
@@ -322,7 +309,7 @@ namespace UnityEngine
 		public static T Load<T>(string path) where T : Object
 		{
 			if (loaded.TryGetValue((typeof(T), path), out Object o) && o) return (T)o;
-			if (typeof(T) == typeof(Sprite)) o = new Sprite { name = path, texture = new Texture2D(1, 1) { name = path }, rect = new Rect(0f, 0f, 1f, 1f) };
+			if (typeof(T) == typeof(Sprite)) o = new Sprite { name = path, texture = new Texture2D(1, 1) { name = path } };
 			else if (typeof(T) == typeof(AudioClip)) o = new AudioClip(path, 60f);
 			else return null;
 			loaded[(typeof(T), path)] = o;
@@ -345,7 +332,7 @@ namespace UnityEngine
 		}
 	}
 
-	public enum FontStyle { Normal, Bold, Italic, BoldAndItalic }
+	public enum FontStyle { Normal, Italic }
 }
 
 namespace UnityEngine.SceneManagement
@@ -374,7 +361,6 @@ namespace UnityEngine.EventSystems
 {
 	public class PointerEventData
 	{
-		public Vector2 position { get; set; }
 	}
 
 	public interface IPointerEnterHandler { void OnPointerEnter(PointerEventData eventData); }

@@ -219,7 +219,7 @@ public class LevelTests : GameFixture
 		for (int i = 0; i < 6; i++) Run("click " + D + "marker");
 		Run("click " + D + "unmarker");
 		Assert.Equal(5, Object.FindObjectsOfType<TaskMarkerEntity>().Length);
-		Assert.Equal(6, Resolve<PoolService>().GetComponentsInChildren<TaskMarkerEntity>(true).Length);
+		Assert.Equal(6, Resolve<PoolService>().gameObject.GetComponentsInChildren<TaskMarkerEntity>(true).Length);
 		Example.Host.Load("map_ce");
 		Assert.Empty(Object.FindObjectsOfType<TaskMarkerEntity>());
 	}
@@ -258,7 +258,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(0f, animator.GetFloat("v_orientation"), 2);
 		Assert.InRange(worker.transform.position.x, -1.1f, -0.9f);
 		Run("wait 2.5");
-		Assert.Equal(0f, Vector3.Distance(new Vector3(3, 2, 0), worker.transform.position), 3);
+		Assert.Equal(0f, (new Vector3(3, 2, 0) - worker.transform.position).magnitude, 3);
 		Assert.Equal(0f, animator.GetFloat("speed"));
 	}
 

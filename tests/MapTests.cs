@@ -194,7 +194,7 @@ public class MapTests : GameFixture
 			Store.Purchase("full_version", null);
 		}
 		Run("wait 0.1", "click map/window/restore", "wait 0.1");
-		Assert.Equal(paid ? 1 : 0, PlayerPrefs.GetInt("full_version"));
+		Assert.Equal(paid ? 1 : 0, PlayerPrefs.GetInt("full_version", 0));
 		Assert.Equal(paid, Go("map/window/appsell") == null);
 		Assert.Equal(paid, Go("map/window/restore") == null);
 	}
@@ -240,7 +240,7 @@ public class MapTests : GameFixture
 		Boot("map_ce");
 		Assert.True(PlayerPrefs.HasKey("sale_start_time"));
 		Assert.Matches("^(24:00:00|23:59:5[0-9])$", Text("map/window/sale/countdown"));
-		PlayerPrefs.SetInt("sale_start_time", PlayerPrefs.GetInt("sale_start_time") - 86400);
+		PlayerPrefs.SetInt("sale_start_time", PlayerPrefs.GetInt("sale_start_time", 0) - 86400);
 		Run("wait 0.1");
 		Assert.Null(Go("map/window/sale"));
 	}
@@ -252,7 +252,7 @@ public class MapTests : GameFixture
 	public void SaleRestsADayFromItsStartAndHidesOnceBought(int ago, int full, int rest)
 	{
 		Boot("map_ce");
-		PlayerPrefs.SetInt("sale_start_time", PlayerPrefs.GetInt("sale_start_time") - ago);
+		PlayerPrefs.SetInt("sale_start_time", PlayerPrefs.GetInt("sale_start_time", 0) - ago);
 		PlayerPrefs.SetInt("full_version", full);
 		Example.Host.Load("map_ce");
 		Assert.InRange(SaleService.Instance.GetSaleRestSeconds(), System.Math.Max(0, rest - 3), rest);

@@ -69,7 +69,7 @@ public class StoreCastleTests : GameFixture
 		Engine.Step(1 / 60f);
 		Assert.Equal("The purchase was not completed.", Text("appsell/message/text"));
 		Assert.True(buy.interactable);
-		Assert.Equal(0, PlayerPrefs.GetInt("full_version"));
+		Assert.Equal(0, PlayerPrefs.GetInt("full_version", 0));
 		Run("click appsell/message/ok", "click " + S + "close");
 		Assert.Equal("map_ce", Scene);
 	}
@@ -93,9 +93,11 @@ public class StoreCastleTests : GameFixture
 		Store.PayNextPurchaseForTest();
 		Run("click " + S + "buy");
 		Assert.Equal("Thank you! The full version is unlocked.", Text("appsell/message/text"));
-		Assert.Equal(1, PlayerPrefs.GetInt("full_version"));
-		Assert.Equal(new[] { "full_version_discounted" }, Store.PaidProducts());
+		Assert.Equal(1, PlayerPrefs.GetInt("full_version", 0));
+		string[] paid = null;
+		Store.Restore(x => paid = x);
 		Run("click appsell/message/ok", "wait 0.1");
+		Assert.Equal(new[] { "full_version_discounted" }, paid);
 		Assert.Equal("map_ce", Scene);
 	}
 

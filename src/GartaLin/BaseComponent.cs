@@ -2,9 +2,6 @@ using uFrame.Kernel;
 
 namespace GartaLin
 {
-    /// <summary>
-    /// A kernel-aware component whose OnUpdate runs every frame.
-    /// </summary>
     public class BaseComponent : uFrameComponent
     {
         public virtual void Awake()

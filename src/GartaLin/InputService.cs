@@ -34,9 +34,6 @@ namespace GartaLin
             }
         }
 
-        /// <summary>
-        /// The top frame, or null when none is open.
-        /// </summary>
         public string GetCurrentFrame()
         {
             return frames.Count > 0 ? frames.Peek() : null;

@@ -42,11 +42,8 @@ namespace GartaLin
     /// </summary>
     public class MoverTargetPathPosition : MoverTargetPosition
     {
-        public PathResult path;
-
         public MoverTargetPathPosition(Vector3 walkPoint, PathResult path) : base(walkPoint)
         {
-            this.path = path;
         }
 
         public override void Complete(Mover mover)

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace GartaLin
 {
-    /// <summary>
-    /// The points to walk, in order.
-    /// </summary>
     public class PathResult
     {
         public Vector3[] walkPoints;

@@ -9,9 +9,7 @@ namespace GartaLin
         public enum eResourceType
         {
             WOOD,
-            FOOD,
-            STONE,
-            GOLD
+            STONE
         }
 
         public eResourceType Type;

@@ -6,11 +6,8 @@ namespace GartaLin
     [System.AttributeUsage(System.AttributeTargets.Class)]
     public class WBClassAlias : System.Attribute
     {
-        public string alias;
-
         public WBClassAlias(string alias)
         {
-            this.alias = alias;
         }
     }
 }

@@ -2,9 +2,6 @@ using UnityEngine;
 
 namespace GartaLin.Classes
 {
-    /// <summary>
-    /// An effect that is on while its object is active.
-    /// </summary>
     public class FXEntity : MonoBehaviour
     {
         public void StartEmission()

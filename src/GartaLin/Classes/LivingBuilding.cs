@@ -8,9 +8,6 @@ namespace GartaLin.Classes
         public WorkerEntity.eWorkerType workerType = WorkerEntity.eWorkerType.WORKER;
     }
 
-    /// <summary>
-    /// The level's main building.
-    /// </summary>
     public class MainBuilding : LivingBuilding
     {
     }

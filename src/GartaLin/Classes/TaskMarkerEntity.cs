@@ -1,24 +1,25 @@
 using UnityEngine;
+using UnityEngine.UI;
 
 namespace GartaLin.Classes
 {
     /// <summary>
-    /// The marker over a task's target: normal or not, with the task's index.
+    /// The marker over a task's target: dimmed when not normal, with the task's place in the queue.
     /// </summary>
     public class TaskMarkerEntity : MonoBehaviour
     {
         public ITaskTarget target;
-        public bool isNormal = true;
-        public int index;
+        public SpriteRenderer icon;
+        public Text indexText;
 
         public void SetNormal(bool isNormal)
         {
-            this.isNormal = isNormal;
+            icon.color = isNormal ? Color.white : new Color(1f, 1f, 1f, 0.5f);
         }
 
         public void SetIndex(int index)
         {
-            this.index = index;
+            indexText.text = (index + 1).ToString();
         }
     }
 

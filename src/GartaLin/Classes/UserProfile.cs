@@ -81,7 +81,6 @@ namespace GartaLin.Classes
             return GetStorageObject<bool>(partId + "_collected");
         }
 
-        // bool "<achievementId>_unlocked".
         public bool IsAchievementUnlocked(string achievementId)
         {
             return GetStorageObject<bool>(achievementId + "_unlocked");
@@ -104,7 +103,6 @@ namespace GartaLin.Classes
             return GetStorageObject<bool>("need_open_castle");
         }
 
-        // bool "spell_used_<type>", e.g. "spell_used_freeze".
         public void SetSpellUsed(eSpellType spellType)
         {
             storage["spell_used_" + spellType.ToString().ToLower()] = true;

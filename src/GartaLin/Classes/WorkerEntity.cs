@@ -25,7 +25,6 @@ namespace GartaLin.Classes
         /// Working at its task, the worker stays put (Mover.lockFreeMoveWhileOrdered).
         /// </summary>
         public bool isWorking;
-        public int mapLayer;
 
         private int slowdowns;
 
@@ -36,7 +35,7 @@ namespace GartaLin.Classes
 
         public void SetMapLayer(int layer)
         {
-            mapLayer = layer;
+            GetComponent<SpriteRenderer>().sortingLayerID = layer;
         }
 
         public float GetCurrentSpeed()

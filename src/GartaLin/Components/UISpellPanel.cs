@@ -9,9 +9,6 @@ namespace GartaLin.Components {
 			instance = this;
 		}
 
-		/// <summary>
-		/// The icon "Icons/Spells/&lt;type&gt;", e.g. "Icons/Spells/freeze".
-		/// </summary>
 		public Sprite GetSpellSprite (eSpellType spellType) {
 			return Resources.Load<Sprite>("Icons/Spells/" + spellType.ToString().ToLower());
 		}

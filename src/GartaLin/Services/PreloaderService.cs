@@ -3,9 +3,6 @@ using uFrame.Kernel;
 
 namespace GartaLin.Services
 {
-    /// <summary>
-    /// Loads scenes by name.
-    /// </summary>
     public class PreloaderService : SystemServiceMonoBehavior
     {
         public static PreloaderService instance;

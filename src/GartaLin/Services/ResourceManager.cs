@@ -3,9 +3,6 @@ using uFrame.Kernel;
 
 namespace GartaLin.Services
 {
-    /// <summary>
-    /// The player's stock of resources.
-    /// </summary>
     public class ResourceManager : SystemServiceMonoBehavior
     {
         public List<Resource> resources = new List<Resource>();

@@ -4,9 +4,6 @@ namespace GartaLin.Utils
 {
     public static class MathfHelper
     {
-        /// <summary>
-        /// True with the chance given in percent.
-        /// </summary>
         public static bool Chance(float percent)
         {
             return Random.Range(0f, 100f) < percent;
