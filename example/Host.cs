@@ -27,6 +27,8 @@ namespace Example
 			Engine.Reset(prefsFile);
 			Store.Reset();
 			UserProfileManager.instance = null;
+			// The game's start makes the current profile.
+			UserProfileManager.GetInstance().GetCurrentProfile(true);
 			SceneManager.sceneBuilder = Scenes.Build;
 			Scenes.Kernel().SetActive(true);
 			if (firstScene != null) SceneManager.LoadScene(firstScene);

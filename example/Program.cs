@@ -17,3 +17,5 @@ while ((line = Console.ReadLine()) != null)
 	}
 	catch (Exception e) { Console.WriteLine("error: " + e.Message); }
 }
+// The engine saves player prefs on quit.
+PlayerPrefs.Save();

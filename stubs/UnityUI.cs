@@ -66,7 +66,18 @@ namespace UnityEngine.UI
 
 		public virtual void OnPointerClick(PointerEventData eventData)
 		{
-			if (interactable && enabled && gameObject.activeInHierarchy) onClick.Invoke();
+			if (interactable && enabled && gameObject.activeInHierarchy && GroupsAllowInput()) onClick.Invoke();
+		}
+
+		/// <summary>As the engine: a CanvasGroup on this object or a parent that is not interactable refuses the click.</summary>
+		private bool GroupsAllowInput()
+		{
+			for (Transform t = transform; t != null; t = t.parent)
+			{
+				CanvasGroup group = t.GetComponent<CanvasGroup>();
+				if (group != null && !group.interactable) return false;
+			}
+			return true;
 		}
 	}
 

@@ -129,7 +129,6 @@ public class CommonTests : GameFixture
 	public void ProfileStorageSurvivesAReload()
 	{
 		Boot(null, p => { p.storage["i"] = 5; p.storage["b"] = true; p.storage["f"] = 0.5f; p.storage["s"] = "a:b"; p.SetSpellUsed(eSpellType.SPEED); });
-		Assert.Null(UserProfileManager.instance);
 		UserProfile profile = Profile;
 		Assert.Equal("Player", profile.name);
 		Assert.Equal(new object[] { 5, true, 0.5f, "a:b" }, new[] { profile.storage["i"], profile.storage["b"], profile.storage["f"], profile.storage["s"] });

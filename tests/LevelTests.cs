@@ -108,11 +108,17 @@ public class LevelTests : GameFixture
 	}
 
 	[Fact]
-	public void ANewLevelHasOnlyItsOwnSpells()
+	public void ANewLevelHasOnlyItsOwnSpellsAndStartsWithoutPoints()
 	{
 		Boot("level1", NoTutorial);
+		var spells = Resolve<SpellService>();
+		CloseBriefing();
+		Run("wait 40", "key Alpha1");
+		Example.Host.Load("level5");
+		Assert.False(spells.IsSpellRunning(eSpellType.FREEZE));
+		Assert.InRange(spells.Points, 0f, 1f);
 		Example.Host.Load("level0");
-		Assert.False(Resolve<SpellService>().IsHaveAnySpell());
+		Assert.False(spells.IsHaveAnySpell());
 	}
 
 	[Fact] // Job 14
@@ -132,6 +138,9 @@ public class LevelTests : GameFixture
 		Run("wait 13.1");
 		Assert.Contains("fsm kernel STORM_STOPPED", log);
 		Assert.Contains("event StopSnowStormEvent", log);
+		Example.Host.Load("map_ce");
+		Run("wait 61");
+		Assert.Single(fx);
 	}
 
 	[Fact]
@@ -189,7 +198,8 @@ public class LevelTests : GameFixture
 	[Fact] // Job 16
 	public void ArrowPointsAtTheMainBuildingWhenTheLevelStarts()
 	{
-		Boot("level0");
+		Boot("map_ce");
+		Example.Host.Load("level0");
 		var arrows = Catch<ShowArrowCmd>();
 		Run("wait 1");
 		Assert.Empty(arrows);
@@ -350,7 +360,7 @@ public class LevelTests : GameFixture
 		CloseBriefing(0);
 		Assert.Equal(0f, Get<CanvasGroup>("level0/ui/briefing").alpha);
 		Assert.Null(Resolve<InputService>().GetCurrentFrame());
-		Assert.Equal(2, Count("event BriefingEndEvent"));
+		Assert.Equal(1, Count("event BriefingEndEvent"));
 		Assert.Equal(1, Count("event LevelGameStart"));
 	}
 
@@ -388,6 +398,8 @@ public class LevelTests : GameFixture
 		Assert.Equal("Repair the buildings: 2/2", Text(G + "/Text"));
 		Assert.True(Get<Animator>(G).GetBool("isComplete"));
 		Assert.Single(fx, x => x.fxName == "fx-level-target");
+		Run("enter " + G, "exit " + G);
+		Assert.Equal(1, Count("event HideHoleCmd"));
 	}
 
 	[Fact] // Job 26

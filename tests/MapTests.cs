@@ -197,6 +197,8 @@ public class MapTests : GameFixture
 		Assert.Equal(paid ? 1 : 0, PlayerPrefs.GetInt("full_version", 0));
 		Assert.Equal(paid, Go("map/window/appsell") == null);
 		Assert.Equal(paid, Go("map/window/restore") == null);
+		Example.Host.Load("map_ce");
+		Assert.Equal(paid, Go("map/window/appsell") == null);
 	}
 
 	[Fact] // Job 7

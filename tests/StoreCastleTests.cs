@@ -13,7 +13,7 @@ public class StoreCastleTests : GameFixture
 	{
 		Boot("leaderboards", p => { p.storage["level_0_score"] = 450; p.storage["level_0_time"] = 200; });
 		Assert.Equal("Overall leaderboard", Text(W + "header"));
-		Assert.Equal("13,462", Text(W + "scores/row0"));
+		Assert.Equal("77,250", Text(W + "scores/row0"));
 		Assert.Null(Go(W + "times"));
 		Run("click " + W + "next");
 		Assert.Equal("Level 1", Text(W + "header"));
@@ -25,6 +25,7 @@ public class StoreCastleTests : GameFixture
 		Assert.Equal("03:00", Text(W + "times/row3"));
 		Run("click " + W + "previous", "click " + W + "previous");
 		Assert.Equal("Level Bonus 5", Text(W + "header"));
+		Assert.Equal("04:35", Text(W + "times/row0"));
 		Run("click " + W + "back");
 		Assert.Equal("map_ce", Scene);
 	}

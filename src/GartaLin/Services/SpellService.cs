@@ -174,8 +174,12 @@ namespace GartaLin.Services
         //------------------
         void InitLevelBaffs()
         {
-            // The service outlives the scene: a level's slots replace the previous level's.
+            // The service outlives the scene: a level's slots replace the previous level's, and its
+            // points, timer and running spells start from nothing, as in Setup.
             currentSpells.Clear();
+            runningSpells.Clear();
+            _points = 0f;
+            timer = 0f;
             // Format is a comma list of up to three entries, each "none" or "TYPE" or
             // "TYPE:points", e.g. "freeze:30,none,speed".
             string baffs = settingsService.levelConfig.GetString("baffs", string.Empty);

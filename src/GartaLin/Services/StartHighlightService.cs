@@ -15,21 +15,21 @@ namespace GartaLin.Services
         public override void Setup()
         {
             base.Setup();
-            // The lookup happens once at setup, so a main building spawned later never gets the
-            // arrow.
-            MainBuilding main = GameObject.FindObjectOfType<MainBuilding>();
-
-            if (main != null)
+            this.OnEvent<BriefingEndEvent>().Subscribe(x =>
             {
-                this.OnEvent<BriefingEndEvent>().Subscribe(x =>
-                {
-                });
+            });
 
-                this.OnEvent<LevelGameStart>().Subscribe(x =>
+            this.OnEvent<LevelGameStart>().Subscribe(x =>
+            {
+                // The lookup happens at each level's start, so a level opened from the map gets the
+                // arrow too.
+                MainBuilding main = GameObject.FindObjectOfType<MainBuilding>();
+
+                if (main != null)
                 {
                     Publish(new ShowArrowCmd() { target = main, timeout = 4.0f, scale = 1.5f});
-                });
-            }
+                }
+            });
         }
     }
 }

@@ -46,12 +46,14 @@ namespace Assets.Game.Services
         
         public void Awake()
         {
-            // Config is reloaded on every game scene load, but the timers and the first-start flag
-            // are reset only in Setup.
+            // Every scene starts with the timers and the first-start flag reset, as in Setup; only a
+            // level (GameScene) reads storms from its config.
             this.OnEvent<SceneLoaderEvent>()
-                .Where(x => x.State == SceneState.Loaded && x.SceneRoot is GameScene)
+                .Where(x => x.State == SceneState.Loaded)
                 .Subscribe(x => {
-                    InitConfigValues();
+                    Setup();
+                    enabled = false;
+                    if (x.SceneRoot is GameScene) InitConfigValues();
                 });
         }
 

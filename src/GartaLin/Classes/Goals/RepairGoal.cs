@@ -52,9 +52,16 @@ namespace GartaLin.Classes.Goals
             }
         }
 
+        /// <summary>
+        /// Hides the hole only when this hover showed one.
+        /// </summary>
         public override void OnHighlightStop()
         {
-            uFrameKernel.Instance.Publish(new HideHoleCmd());
+            if (highlighted >= 0)
+            {
+                highlighted = -1;
+                uFrameKernel.Instance.Publish(new HideHoleCmd());
+            }
         }
     }
 }
