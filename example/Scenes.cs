@@ -155,6 +155,7 @@ namespace Example
 			var stars = k.AddComponent<StarGeneratorService>();
 			k.AddComponent<StartHighlightService>();
 			k.AddComponent<SaleService>();
+			k.AddComponent<AchievementService>();
 
 			markers.original = Add<TaskMarkerEntity>(prefabs, "task_marker", typeof(SpriteRenderer));
 			markers.original.icon = markers.original.GetComponent<SpriteRenderer>();
@@ -382,7 +383,6 @@ namespace Example
 			Btn(dbg, "stars", () => uFrameKernel.Instance.Publish(new ThrowStarsCmd { position = bridge.GetFXPosition() }));
 			foreach (ResourceRepairable r in new[] { bridge, zone })
 				Btn(dbg, "repair_" + r.name, () => { var task = new Task(r); task.Running(); task.Complete(); });
-			Btn(dbg, "achievement", () => ach.ShowAdvanced(TR._("achievement_spell_0")));
 			Btn(dbg, "finish", () => PreloaderService.instance.LoadScene(UIGlobalMapWindow.GetNextSceneAfterLevel(n)));
 			AnyScene(Go(ui, "misc"));
 			var tree = Spr(world, "tree").gameObject.At(5, 3).AddComponent<Tree>();

@@ -365,12 +365,21 @@ public class LevelTests : GameFixture
 	}
 
 	[Fact] // Job 24
-	public void AchievementPopupSplitsTitleAndDescription()
+	public void AFirstSpellShowsItsAchievementOnceAndTheMapUndimsIt()
 	{
-		Boot("level1");
-		Run("click " + D + "achievement");
+		Boot("level1", NoTutorial);
+		CloseBriefing();
+		Run("key Alpha1");
 		Assert.Equal("Apprentice", Text("level1/ui/achievement/title"));
 		Assert.Equal(" cast your first spell", Text("level1/ui/achievement/description"));
+		UIAchievementsPanel.instance.Hide();
+		Run("wait 10.1", "key Alpha1");
+		Assert.True(Resolve<SpellService>().IsSpellRunning(eSpellType.FREEZE));
+		Assert.Null(Go("level1/ui/achievement"));
+		Example.Host.Load("map_ce");
+		const string C = "map/window/scroll/content/";
+		Assert.Equal(1f, Get<Image>(C + "achievement_spell_0").color.a);
+		Assert.Equal(0.5f, Get<Image>(C + "achievement_spell_1").color.a);
 	}
 
 	[Fact]
