@@ -20,6 +20,7 @@ namespace UnityEngine.EventSystems
 	public class UIBehaviour : MonoBehaviour
 	{
 		protected virtual void Awake() { }
+		protected virtual void OnDestroy() { }
 	}
 }
 

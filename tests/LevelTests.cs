@@ -57,7 +57,7 @@ public class LevelTests : GameFixture
 	[InlineData("", "", "0 1 2", true)]
 	[InlineData("none", "", "0", true)]
 	[InlineData("speed,freeze,timetravel", "0:SPEED:0 1:FREEZE:40.5 2:TIMETRAVEL:81", "", false)]
-	[InlineData("freeze:30,none,timetravel:100", "0:FREEZE:30 1:TIMETRAVEL:100", "1", false)]
+	[InlineData("freeze:30,none,timetravel:100", "0:FREEZE:30 2:TIMETRAVEL:100", "1", false)]
 	[InlineData("speed:5,speed,freeze,timetravel", "0:SPEED:5 1:SPEED:40.5 2:FREEZE:81", "", false)]
 	public void SpellConfigFillsUpToThreeSlots(string baffs, string slots, string off, bool hide)
 	{
@@ -75,7 +75,7 @@ public class LevelTests : GameFixture
 	public void SpellReadinessFollowsThePointsBothWays()
 	{
 		Boot(null, NoTutorial);
-		LoadLevel(1, "baffs", "freeze:20");
+		LoadLevel(1, "baffs", "none,freeze:20");
 		CloseBriefing();
 		var spells = Resolve<SpellService>();
 		Publish(new PushPointsEvent { points = 25 });
@@ -84,10 +84,12 @@ public class LevelTests : GameFixture
 		Publish(new PushPointsEvent { points = -10 });
 		Run("wait 0.05");
 		Assert.False(spells.IsAvalible(eSpellType.FREEZE));
-		Publish(new StartSpellCmd { spellType = eSpellType.FREEZE, index = 0 });
+		Publish(new StartSpellCmd { spellType = eSpellType.FREEZE, index = 1 });
 		Assert.False(spells.IsSpellRunning(eSpellType.FREEZE));
 		Publish(new PushPointsEvent { points = 500 });
 		Assert.Equal(150f, spells.Points);
+		Run("wait 0.05", "key Alpha2");
+		Assert.True(spells.IsSpellRunning(eSpellType.FREEZE));
 	}
 
 	[Fact]

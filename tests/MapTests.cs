@@ -63,7 +63,7 @@ public class MapTests : GameFixture
 	[Theory] // Job 2
 	[InlineData(true)]
 	[InlineData(false)]
-	public void RatingPromptShowsOnceAndMoreGamesUntilRated(bool accept)
+	public void RatingPromptAndMoreGamesShowOnce(bool accept)
 	{
 		Boot("map_ce", p => { p.storage["level_7_avalible"] = true; p.storage["level_12_avalible"] = true; });
 		Assert.NotNull(Go("map/more_games"));
@@ -75,7 +75,7 @@ public class MapTests : GameFixture
 		Run("click map/more_games/close");
 		Example.Host.Load("map_ce");
 		Assert.Null(Go("map/rate"));
-		Assert.Equal(!accept, Go("map/more_games") != null);
+		Assert.Null(Go("map/more_games"));
 	}
 
 	[Fact] // Job 3

@@ -59,12 +59,13 @@ namespace GartaLin.Components {
 
 			Transform goalsContainer = transform.Find("main_container/container/goals");
 			
-			// Goal slots beyond the goals given are hidden, but nothing here reactivates them, so
-			// a later call with more goals keeps earlier hidden slots hidden.
+			// Goal slots beyond the goals given are hidden, and a later call with more goals shows
+			// them again.
 			for(int i = 0; i < goalsContainer.childCount; i++) {
 				Transform child = goalsContainer.GetChild(i);
 
 				if(i < goals.Length) {
+					child.gameObject.SetActive(true);
 					Text childText = child.GetComponentInChildren<Text>();
 					childText.text = goals[i];
 				} else {

@@ -20,6 +20,16 @@ namespace GartaLin.Components
 			}
 		}
 
+		protected override void OnDestroy()
+		{
+			base.OnDestroy();
+			if (Application.isPlaying)
+			{
+				// The copy made in Awake belongs to this image alone.
+				UnityEngine.Object.Destroy(this.material);
+			}
+		}
+
 		public void Flash()
 		{
 			base.StartCoroutine(this._Flash());

@@ -24,6 +24,7 @@ namespace GartaLin.Services
             public float startTimeout;
             public bool isReady;
             public float points;
+            public int index;
         }
         
         public UISpellTutorialWindow spellTutorialWindow;
@@ -49,8 +50,8 @@ namespace GartaLin.Services
         /// </summary>
         public List<sSpellData> runningSpells = new List<sSpellData>();
         /// <summary>
-        /// Slot order matches config order, and the slot index is the position in this list, capped
-        /// at three entries.
+        /// Slot order matches config order, and each entry keeps its slot index; a "none" slot has
+        /// no entry, and there are at most three.
         /// </summary>
         private List<sSpellData> currentSpells = new List<sSpellData>();
         
@@ -146,7 +147,7 @@ namespace GartaLin.Services
             {
                 // The index check guards against key or UI commands for slots that the level does
                 // not fill; a slot that is not ready is ignored.
-                if (currentSpells.Count > x.index && currentSpells[x.index].isReady)
+                if (currentSpells.Exists(s => s.index == x.index && s.isReady))
                 {
                     StartSpell(x.spellType);
                 }
@@ -223,7 +224,8 @@ namespace GartaLin.Services
                         {
                             spellType = (eSpellType) System.Enum.Parse(typeof(eSpellType), pair[0].ToUpper()),
                             isReady = false,
-                            points = point
+                            points = point,
+                            index = i
                         });
                         Publish(new UISpellSloDisableEvent() {index = i, isActive = true});
                     }
@@ -231,7 +233,7 @@ namespace GartaLin.Services
             }
             for (int i = 0; i < currentSpells.Count; i++)
             {
-                Publish(new UISpellSlotPositionChange() {index = i, points = currentSpells[i].points, type = currentSpells[i].spellType});
+                Publish(new UISpellSlotPositionChange() {index = currentSpells[i].index, points = currentSpells[i].points, type = currentSpells[i].spellType});
             }
 
             // A level with no spells hides the panel and leaves isSpellUsed true, so the tutorial
@@ -343,7 +345,7 @@ namespace GartaLin.Services
                     if (Points >= currentSpells[i].points && !currentSpells[i].isReady)
                     {
                         currentSpells[i].isReady = true;
-                        Publish(new UISpellSlotSetActiveEvent() {isActive = false, index = i});
+                        Publish(new UISpellSlotSetActiveEvent() {isActive = false, index = currentSpells[i].index});
                         // If a PlayMaker FSM is attached here it gets the event; otherwise the
                         // event is broadcast to all FSMs.
                         if (GetComponent<PlayMakerFSM>() != null)
@@ -358,34 +360,34 @@ namespace GartaLin.Services
                     else if (Points < currentSpells[i].points && currentSpells[i].isReady)
                     {
                         currentSpells[i].isReady = false;
-                        Publish(new UISpellSlotSetActiveEvent() {isActive = true, index = i});
+                        Publish(new UISpellSlotSetActiveEvent() {isActive = true, index = currentSpells[i].index});
                     }
                 }
                 
                 if (Input.GetKeyDown(KeyCode.Alpha1))
                 {
                     // The early return also skips the later key checks this frame.
-                    if (currentSpells.Count == 0)
+                    if (!currentSpells.Exists(s => s.index == 0))
                     {
                         return;
                     }
-                    Publish(new StartSpellCmd() {spellType = currentSpells[0].spellType, index = 0});
+                    Publish(new StartSpellCmd() {spellType = currentSpells.Find(s => s.index == 0).spellType, index = 0});
                 }
                 if (Input.GetKeyDown(KeyCode.Alpha2))
                 {
-                    if (currentSpells.Count < 2)
+                    if (!currentSpells.Exists(s => s.index == 1))
                     {
                         return;
                     }
-                    Publish(new StartSpellCmd() {spellType = currentSpells[1].spellType, index = 1});
+                    Publish(new StartSpellCmd() {spellType = currentSpells.Find(s => s.index == 1).spellType, index = 1});
                 }
                 if (Input.GetKeyDown(KeyCode.Alpha3))
                 {
-                    if (currentSpells.Count < 3)
+                    if (!currentSpells.Exists(s => s.index == 2))
                     {
                         return;
                     }
-                    Publish(new StartSpellCmd() {spellType = currentSpells[2].spellType, index = 2});
+                    Publish(new StartSpellCmd() {spellType = currentSpells.Find(s => s.index == 2).spellType, index = 2});
                 }
             }
         }
@@ -399,7 +401,7 @@ namespace GartaLin.Services
                 {
                     Points -= currentSpells[i].points;
                     currentSpells[i].isReady = false;
-                    Publish(new UISpellSlotSetActiveEvent() {isActive = true, index = i});
+                    Publish(new UISpellSlotSetActiveEvent() {isActive = true, index = currentSpells[i].index});
                     return;
                 }
             }

@@ -133,9 +133,8 @@ namespace Assets.Game.Components
 						});
 					}
 				}
-				// The more-games window opens on every Start at these levels; the stored key is
-				// only written here.
-				if (this.levelNum == 12 || this.levelNum == 22 || this.levelNum == 32)
+				// The more-games window opens at these levels once each, like the rating prompt.
+				if ((this.levelNum == 12 || this.levelNum == 22 || this.levelNum == 32) && !PlayerPrefs.HasKey("show_more_games_" + this.levelNum))
 				{
 					PlayerPrefs.SetInt("show_more_games_" + this.levelNum, 1);
 					UIMoreGamesWindow.instance.Show();
