@@ -1,3 +1,4 @@
+using System.Collections.Generic;
 using System.Linq;
 using GartaLin.Classes;
 using GartaLin.Services;
@@ -22,13 +23,13 @@ namespace GartaLin.Components
 
 		public static int GetOverallScore(UserProfile profile)
 		{
-			int num = 0;
+			int score = 0;
 			// Totals scores for levels 0 to 59.
 			for (int i = 0; i < 60; i++)
 			{
-				num += profile.GetScore(i);
+				score += profile.GetScore(i);
 			}
-			return num;
+			return score;
 		}
 
 		public static int GetScore(UserProfile profile, int level)
@@ -47,18 +48,17 @@ namespace GartaLin.Components
 		/// </summary>
 		public static string FormatTime(int time)
 		{
-			string text = (time / 60).ToString();
-			string text2 = (time % 60).ToString();
-			while (text.Length < 2)
+			string minutes = (time / 60).ToString();
+			string seconds = (time % 60).ToString();
+			while (minutes.Length < 2)
 			{
-				text = "0" + text;
+				minutes = "0" + minutes;
 			}
-			while (text2.Length < 2)
+			while (seconds.Length < 2)
 			{
-				text2 = "0" + text2;
+				seconds = "0" + seconds;
 			}
-			string result = string.Format("{0}:{1}", text, text2);
-			return result;
+			return string.Format("{0}:{1}", minutes, seconds);
 		}
 
 		public static UILeaderboardWindow.sScoreRecord GetScoreRecord(UserProfile profile, int level)
@@ -91,27 +91,26 @@ namespace GartaLin.Components
 			switch (cleverness)
 			{
 			case 0:
-				return ((float)leftTime + 10f) * 1.5f;
+				return (leftTime + 10f) * 1.5f;
 			case 1:
-				return ((float)leftTime + 5f) * 1.5f;
+				return (leftTime + 5f) * 1.5f;
 			case 2:
-				return (float)leftTime * 1.5f;
+				return leftTime * 1.5f;
 			case 3:
-				return (float)leftTime * 0.9f * 1.5f;
+				return leftTime * 0.9f * 1.5f;
 			case 4:
-				return (float)leftTime;
+				return leftTime;
 			default:
-				return (float)leftTime;
+				return leftTime;
 			}
 		}
 
 		public static UILeaderboardWindow.sScoreRecord[] GetScoreBoard(int level)
 		{
-			global::System.Collections.Generic.List<UILeaderboardWindow.sScoreRecord> list = new global::System.Collections.Generic.List<UILeaderboardWindow.sScoreRecord>();
-			UserProfileManager instance = UserProfileManager.GetInstance();
-			foreach (UserProfile current in instance.profiles)
+			List<UILeaderboardWindow.sScoreRecord> list = new List<UILeaderboardWindow.sScoreRecord>();
+			foreach (UserProfile profile in UserProfileManager.GetInstance().profiles)
 			{
-				list.Add(UILeaderboardWindow.GetScoreRecord(current, level));
+				list.Add(UILeaderboardWindow.GetScoreRecord(profile, level));
 			}
 			// Invented rivals placed around the gold time from the balance table; the scores
 			// assume 5 points per second left, some with a 1.5 multiplier. With 100 seconds left
@@ -122,28 +121,28 @@ namespace GartaLin.Components
 			{
 				profile = TR._("ui.leaderboard.fakeuser0"),
 				time = timeOnGold - 10,
-				score = (int)((float)((timeLeftOnGold + 10) * 5) * 1.5f),
+				score = (int)((timeLeftOnGold + 10) * 5 * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
 			{
 				profile = TR._("ui.leaderboard.fakeuser1"),
 				time = timeOnGold - 5,
-				score = (int)((float)((timeLeftOnGold + 5) * 5) * 1.5f),
+				score = (int)((timeLeftOnGold + 5) * 5 * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
 			{
 				profile = TR._("ui.leaderboard.fakeuser2"),
 				time = timeOnGold,
-				score = (int)((float)((timeLeftOnGold + 0) * 5) * 1.5f),
+				score = (int)((timeLeftOnGold + 0) * 5 * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
 			{
 				profile = TR._("ui.leaderboard.fakeuser3"),
 				time = timeOnGold + 10,
-				score = (int)((float)((timeLeftOnGold - 10) * 5) * 1.5f),
+				score = (int)((timeLeftOnGold - 10) * 5 * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
@@ -155,47 +154,46 @@ namespace GartaLin.Components
 			});
 			// Sorted by score descending; ties keep insertion order, so real profiles come before
 			// invented ones with the same score.
-			return list.OrderByDescending((UILeaderboardWindow.sScoreRecord x) => x.score).ToArray<UILeaderboardWindow.sScoreRecord>();
+			return list.OrderByDescending(x => x.score).ToArray();
 		}
 
 		public static UILeaderboardWindow.sScoreRecord[] GetScoreBoard()
 		{
-			global::System.Collections.Generic.List<UILeaderboardWindow.sScoreRecord> list = new global::System.Collections.Generic.List<UILeaderboardWindow.sScoreRecord>();
-			UserProfileManager instance = UserProfileManager.GetInstance();
-			foreach (UserProfile current in instance.profiles)
+			List<UILeaderboardWindow.sScoreRecord> list = new List<UILeaderboardWindow.sScoreRecord>();
+			foreach (UserProfile profile in UserProfileManager.GetInstance().profiles)
 			{
-				list.Add(UILeaderboardWindow.GetScoreRecord(current));
+				list.Add(UILeaderboardWindow.GetScoreRecord(profile));
 			}
 			int timeLeftOnGold = UILeaderboardWindow.GetTimeLeftOnGold();
-			// Spreads the overall rivals by num times 10 or 5 seconds in total, across the whole
-			// game.
-			int num = 55;
+			// Spreads the overall rivals by levelCount times 10 or 5 seconds in total, across the
+			// whole game.
+			int levelCount = 55;
 			list.Add(new UILeaderboardWindow.sScoreRecord
 			{
 				profile = TR._("ui.leaderboard.fakeuser0"),
 				time = -1,
-				score = (int)(((float)timeLeftOnGold + (float)(num * 10)) * 5f * 1.5f),
+				score = (int)((timeLeftOnGold + levelCount * 10) * 5f * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
 			{
 				profile = TR._("ui.leaderboard.fakeuser1"),
 				time = -1,
-				score = (int)(((float)timeLeftOnGold + (float)(num * 5)) * 5f * 1.5f),
+				score = (int)((timeLeftOnGold + levelCount * 5) * 5f * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
 			{
 				profile = TR._("ui.leaderboard.fakeuser2"),
 				time = -1,
-				score = (int)((float)(timeLeftOnGold * 5) * 1.5f),
+				score = (int)(timeLeftOnGold * 5 * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
 			{
 				profile = TR._("ui.leaderboard.fakeuser3"),
 				time = -1,
-				score = (int)(((float)timeLeftOnGold - (float)(num * 10)) * 5f * 1.5f),
+				score = (int)((timeLeftOnGold - levelCount * 10) * 5f * 1.5f),
 				current = false
 			});
 			list.Add(new UILeaderboardWindow.sScoreRecord
@@ -205,37 +203,36 @@ namespace GartaLin.Components
 				score = timeLeftOnGold * 5,
 				current = false
 			});
-			return list.OrderByDescending((UILeaderboardWindow.sScoreRecord x) => x.score).ToArray<UILeaderboardWindow.sScoreRecord>();
+			return list.OrderByDescending(x => x.score).ToArray();
 		}
 
 		public static int GetTimeLeftOnGold(int level)
 		{
 			IniDataAcessor table = ConfigDatabase.GetProjectInstance().GetTable("levelbalance");
 			// Missing keys read as 0, so a level absent from the table gives 0.
-			int @int = table.GetInt(string.Format("level_{0}", level), "time", 0);
-			int int2 = table.GetInt(string.Format("level_{0}", level), "goldtime", 0);
-			return @int - int2;
+			int time = table.GetInt(string.Format("level_{0}", level), "time", 0);
+			int goldTime = table.GetInt(string.Format("level_{0}", level), "goldtime", 0);
+			return time - goldTime;
 		}
 
 		public static int GetTimeOnGold(int level)
 		{
 			IniDataAcessor table = ConfigDatabase.GetProjectInstance().GetTable("levelbalance");
-			int @int = table.GetInt(string.Format("level_{0}", level), "goldtime", 0);
-			return @int;
+			return table.GetInt(string.Format("level_{0}", level), "goldtime", 0);
 		}
 
 		public static int GetTimeLeftOnGold()
 		{
 			IniDataAcessor table = ConfigDatabase.GetProjectInstance().GetTable("levelbalance");
-			int num = 0;
+			int timeLeft = 0;
 			// Sums all 60 level entries, including any that are absent and count as 0.
 			for (int i = 0; i < 60; i++)
 			{
-				int @int = table.GetInt(string.Format("level_{0}", i), "time", 0);
-				int int2 = table.GetInt(string.Format("level_{0}", i), "goldtime", 0);
-				num += @int - int2;
+				int time = table.GetInt(string.Format("level_{0}", i), "time", 0);
+				int goldTime = table.GetInt(string.Format("level_{0}", i), "goldtime", 0);
+				timeLeft += time - goldTime;
 			}
-			return num;
+			return timeLeft;
 		}
 
 		public void Map()
@@ -298,7 +295,7 @@ namespace GartaLin.Components
 				}
 				else if (this.currentLevel == 54)
 				{
-					text = TR._("ui.bonuslevel.header") + 5.ToString();
+					text = TR._("ui.bonuslevel.header") + 5;
 				}
 				else if (this.currentLevel >= 44)
 				{
