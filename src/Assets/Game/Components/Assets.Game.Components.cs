@@ -74,18 +74,17 @@ namespace Assets.Game.Components
 		public void UpdateState()
 		{
 			// Locked buttons never take the selected tint.
-			bool flag = this.Selected && this.State != UILevelMapAdvancedButton.eLevelState.LOCKED;
-			Image[] array = this.images;
-			for (int i = 0; i < array.Length; i++)
+			bool isHighlighted = this.Selected && this.State != UILevelMapAdvancedButton.eLevelState.LOCKED;
+			for (int i = 0; i < this.images.Length; i++)
 			{
-				Image image = array[i];
+				Image image = this.images[i];
 				if (this.isComics)
 				{
-					image.color = ((!flag) ? new Color(0.85f, 0.85f, 0.85f, 1f) : Color.white);
+					image.color = ((!isHighlighted) ? new Color(0.85f, 0.85f, 0.85f, 1f) : Color.white);
 				}
 				else
 				{
-					image.color = ((!flag) ? new Color(0.7f, 0.7f, 0.7f, 1f) : Color.white);
+					image.color = ((!isHighlighted) ? new Color(0.7f, 0.7f, 0.7f, 1f) : Color.white);
 				}
 				this.puzzleEmpty.color = image.color;
 				this.puzzleFull.color = image.color;
@@ -115,8 +114,7 @@ namespace Assets.Game.Components
 				{
 					if (!PlayerPrefs.HasKey("show_rate_" + this.levelNum))
 					{
-						UIGlobalMapWindow uIGlobalMapWindow = UnityEngine.Object.FindObjectOfType<UIGlobalMapWindow>();
-						uIGlobalMapWindow.DisableFx();
+						UnityEngine.Object.FindObjectOfType<UIGlobalMapWindow>().DisableFx();
 						PlayerPrefs.SetInt("show_rate_" + this.levelNum, 1);
 						PlayerPrefs.Save();
 						UIRateWindow.instance.ShowRate(delegate
@@ -124,12 +122,10 @@ namespace Assets.Game.Components
 							PlayerPrefs.SetInt("rate_ok", 1);
 							PlayerPrefs.Save();
 							Application.OpenURL("market://details?id=com.example.game");
-							UIGlobalMapWindow uIGlobalMapWindow2 = UnityEngine.Object.FindObjectOfType<UIGlobalMapWindow>();
-							uIGlobalMapWindow2.EnableFx();
+							UnityEngine.Object.FindObjectOfType<UIGlobalMapWindow>().EnableFx();
 						}, delegate
 						{
-							UIGlobalMapWindow uIGlobalMapWindow2 = UnityEngine.Object.FindObjectOfType<UIGlobalMapWindow>();
-							uIGlobalMapWindow2.EnableFx();
+							UnityEngine.Object.FindObjectOfType<UIGlobalMapWindow>().EnableFx();
 						});
 					}
 				}
@@ -152,7 +148,7 @@ namespace Assets.Game.Components
 				this.levelNum = int.Parse(base.name.Replace("level", string.Empty));
 			}
 			UserProfile currentProfile = UserProfileManager.GetInstance().GetCurrentProfile(true);
-			int storageObject = currentProfile.GetStorageObject<int>(currentProfile.MODE_PREFIX(ScoreService.GetKeyBestStarsRecord(this.levelNum)));
+			int bestStars = currentProfile.GetStorageObject<int>(currentProfile.MODE_PREFIX(ScoreService.GetKeyBestStarsRecord(this.levelNum)));
 			// Level 0, negative numbers and the debug open-map flag are always available.
 			this.isAvalible = (currentProfile.GetStorageObject<bool>(currentProfile.MODE_PREFIX(UILevelMapAdvancedButton.GetLevelKey(this.levelNum))) || this.levelNum == 0 || DebugService.openmap || this.levelNum < 0);
 			if (this.isBonus)
@@ -200,15 +196,15 @@ namespace Assets.Game.Components
 					this.State = UILevelMapAdvancedButton.eLevelState.BONUS;
 				}
 			}
-			else if (storageObject == 0)
+			else if (bestStars == 0)
 			{
 				this.State = UILevelMapAdvancedButton.eLevelState.UNLOCKED;
 			}
-			else if (storageObject == 1)
+			else if (bestStars == 1)
 			{
 				this.State = UILevelMapAdvancedButton.eLevelState.NORMAL_1;
 			}
-			else if (storageObject == 2)
+			else if (bestStars == 2)
 			{
 				this.State = UILevelMapAdvancedButton.eLevelState.NORMAL_2;
 			}
@@ -216,8 +212,7 @@ namespace Assets.Game.Components
 			{
 				this.State = UILevelMapAdvancedButton.eLevelState.NORMAL_3;
 			}
-			Button component = base.GetComponent<Button>();
-			component.onClick.AddListener(delegate
+			base.GetComponent<Button>().onClick.AddListener(delegate
 			{
 				if (this.isAvalible)
 				{
@@ -285,7 +280,7 @@ namespace Assets.Game.Components
 				return base.name + "_name";
 			}
 			UserProfile currentProfile = UserProfileManager.GetInstance().GetCurrentProfile(true);
-			int storageObject = currentProfile.GetStorageObject<int>(currentProfile.MODE_PREFIX(ScoreService.GetKeyBestStarsRecord(this.levelNum)));
+			int bestStars = currentProfile.GetStorageObject<int>(currentProfile.MODE_PREFIX(ScoreService.GetKeyBestStarsRecord(this.levelNum)));
 			if (this.State == UILevelMapAdvancedButton.eLevelState.LOCKED || this.State == UILevelMapAdvancedButton.eLevelState.BONUS)
 			{
 				if (this.State == UILevelMapAdvancedButton.eLevelState.BONUS)
@@ -300,7 +295,7 @@ namespace Assets.Game.Components
 				{
 					return "map.level.notcompleted";
 				}
-				if (storageObject > 0)
+				if (bestStars > 0)
 				{
 					return "map.level.completed";
 				}
