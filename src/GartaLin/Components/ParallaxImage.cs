@@ -14,8 +14,8 @@ namespace GartaLin.Components
         {
             // Clamped to 0..1, so a pointer outside the window can't push the image past its
             // limits.
-            float mousePositionX = Mathf.Clamp01((float)Input.mousePosition.x / (float)Screen.width);
-            float mousePositionY = Mathf.Clamp01((float)Input.mousePosition.y / (float)Screen.height);
+            float mousePositionX = Mathf.Clamp01(Input.mousePosition.x / Screen.width);
+            float mousePositionY = Mathf.Clamp01(Input.mousePosition.y / Screen.height);
 
             // The two offsets always add up to scaleDistance. The pointer at the left edge gives 0
             // and +20, at the right edge -20 and 0, so the image moves against the pointer.

@@ -58,7 +58,7 @@ namespace GartaLin.Components
 
             var rest = fin - p;
             if (rest < 0) rest = 0;
-            return (int) rest;
+            return rest;
         }
 
         public static string FormatSecondsToHMS(int seconds)

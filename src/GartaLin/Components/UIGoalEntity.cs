@@ -47,8 +47,7 @@ namespace GartaLin.Components
 			this.header.text = this.goal.GetDescription();
 			if (this.goal.IsComplete())
 			{
-				Animator component = base.GetComponent<Animator>();
-				component.SetBool("isComplete", true);
+				base.GetComponent<Animator>().SetBool("isComplete", true);
 				// The effect plays only on the first completed update; later calls keep the
 				// animator flag set without replaying it.
 				if (!this.isAlreadyCompleted)
@@ -68,7 +67,7 @@ namespace GartaLin.Components
 			// Scale is forced back to one every frame, so any animation or layout scaling of this
 			// row is undone.
 			this.rectTransform.localScale = Vector3.one;
-			if (this.isHighlight && this.cTimer.Tick(-1f))
+			if (this.isHighlight && this.cTimer.Tick())
 			{
 				this.goal.OnHighlightTick();
 			}

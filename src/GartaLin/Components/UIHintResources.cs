@@ -25,7 +25,7 @@ namespace GartaLin.Components
             {
                 if (this._resourceManager == null)
                 {
-                    this._resourceManager = uFrameKernel.Container.Resolve<ResourceManager>(null, false, new object[0]);
+                    this._resourceManager = uFrameKernel.Container.Resolve<ResourceManager>();
                 }
                 return this._resourceManager;
             }
@@ -42,7 +42,7 @@ namespace GartaLin.Components
             {
                 if (this._workerManager == null)
                 {
-                    this._workerManager = uFrameKernel.Container.Resolve<WorkerManager>(null, false, new object[0]);
+                    this._workerManager = uFrameKernel.Container.Resolve<WorkerManager>();
                 }
                 return this._workerManager;
             }

@@ -53,7 +53,6 @@ namespace GartaLin.Components
 				yield return null;
 			}
 			this.hintGroup.alpha = 1f;
-			yield break;
 		}
 
 		public void OnPointerExit(PointerEventData eventData)

@@ -62,7 +62,6 @@ namespace GartaLin.Components
 			}
 			this.material.SetFloat("_Flash", 0f);
 			this.isFlashing = false;
-			yield break;
 		}
 	}
 }

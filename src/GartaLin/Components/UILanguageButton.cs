@@ -16,10 +16,9 @@ namespace GartaLin.Components
 
 		public void UpdateSprite()
 		{
-			Sprite[] array = this.sprites;
-			for (int i = 0; i < array.Length; i++)
+			for (int i = 0; i < this.sprites.Length; i++)
 			{
-				Sprite sprite = array[i];
+				Sprite sprite = this.sprites[i];
 				// The flag sprite is matched by asset name to the current language code; if none
 				// matches, the image is left unchanged.
 				if (sprite.name == TranslationsDataBase.lang)
