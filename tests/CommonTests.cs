@@ -9,7 +9,7 @@ public class CommonTests : GameFixture
 {
 	const string M = "level0/ui/misc/";
 
-	[Fact] // Job 27
+	[Fact]
 	public void HintFadesInAfterItsDelayAndHidesOnExit()
 	{
 		Boot("map_ce");
@@ -23,7 +23,7 @@ public class CommonTests : GameFixture
 		Assert.Null(Go("misc/hintable/hint"));
 	}
 
-	[Fact] // Job 28
+	[Fact]
 	public void DialogueTooltipShowsItsIconAndTranslatedText()
 	{
 		Boot("map_ce");
@@ -32,7 +32,7 @@ public class CommonTests : GameFixture
 		Assert.Equal("Clear the road and gather wood.", Text("misc/tooltip/back/Text"));
 	}
 
-	[Theory] // Job 29
+	[Theory]
 	[InlineData("en", "Achievement")]
 	[InlineData("de", "ui.map.achievement")]
 	public void LabelsAreTranslatedAndTheFlagFollowsTheLanguage(string lang, string label)
@@ -53,7 +53,7 @@ public class CommonTests : GameFixture
 		Assert.Equal(text, TR._(key));
 	}
 
-	[Theory] // Job 30
+	[Theory]
 	[InlineData("en", "picture_ce 64x32", "logo 128x64")]
 	[InlineData("de", "ui/picture 1x1", "ui/logo 1x1")]
 	public void PicturesAndLogoLoadFromTheLanguagesFiles(string lang, string picture, string logo)
@@ -67,7 +67,7 @@ public class CommonTests : GameFixture
 		}
 	}
 
-	[Fact] // Job 31
+	[Fact]
 	public void GameLinkOpensItsAddressAndShowsItsTexture()
 	{
 		Boot("map_ce");
@@ -76,7 +76,7 @@ public class CommonTests : GameFixture
 		Assert.Contains("url https://example.com/games", log);
 	}
 
-	[Fact] // Job 32
+	[Fact]
 	public void ScreenEffectsFollowPointerTimeScreenAndClicks()
 	{
 		Boot("level0");

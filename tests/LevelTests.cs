@@ -17,7 +17,7 @@ public class LevelTests : GameFixture
 	static void NoTutorial(UserProfile p) => PlayerPrefs.SetInt("option_tutorial", 0);
 	static void CloseBriefing(int n = 1) => Run($"click level{n}/ui/briefing/main_container/close");
 
-	[Fact] // Job 13
+	[Fact]
 	public void SpellsShowTheirTutorialChargeStartByKeyAndRunOut()
 	{
 		Boot("level1");
@@ -123,7 +123,7 @@ public class LevelTests : GameFixture
 		Assert.False(spells.IsHaveAnySpell());
 	}
 
-	[Fact] // Job 14
+	[Fact]
 	public void StormStartsFromTheLevelSettingsAndEnds()
 	{
 		Boot("level2");
@@ -167,7 +167,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(0, storm[0].tapCount);
 	}
 
-	[Fact] // Job 15
+	[Fact]
 	public void StarsDropByChanceOnHitsAndThrows()
 	{
 		Boot("level1");
@@ -197,7 +197,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(types, string.Join(" ", seen));
 	}
 
-	[Fact] // Job 16
+	[Fact]
 	public void ArrowPointsAtTheMainBuildingWhenTheLevelStarts()
 	{
 		Boot("map_ce");
@@ -209,7 +209,7 @@ public class LevelTests : GameFixture
 		Assert.Equal("main_building", arrows.Single().target.name);
 	}
 
-	[Fact] // Job 17
+	[Fact]
 	public void TaskMarkersShowOverTargetsAndErrorMarkersExpire()
 	{
 		Boot("level1");
@@ -236,7 +236,7 @@ public class LevelTests : GameFixture
 		Assert.Empty(Object.FindObjectsOfType<TaskMarkerEntity>());
 	}
 
-	[Fact] // Job 18
+	[Fact]
 	public void CompletedTaskRepairsItsTargetAndIsPublished()
 	{
 		Boot("level1");
@@ -258,7 +258,7 @@ public class LevelTests : GameFixture
 		Assert.Same(bridge, done.Single().target);
 	}
 
-	[Fact] // Job 19
+	[Fact]
 	public void WorkerWalksToItsTargetFacingIt()
 	{
 		Boot("level1");
@@ -289,7 +289,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(0f, mover.GetComponent<Animator>().GetFloat("speed"));
 	}
 
-	[Fact] // Job 20
+	[Fact]
 	public void SlowdownZoneSlowsWorkersInsideUntilRepaired()
 	{
 		Boot("level1");
@@ -316,7 +316,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(1f, builder.GetComponent<Animator>().speed);
 	}
 
-	[Fact] // Job 21
+	[Fact]
 	public void SpotlightMarksTheStartTileFadesAtTheStartAndFollowsCommands()
 	{
 		Boot("level0");
@@ -336,7 +336,7 @@ public class LevelTests : GameFixture
 		Assert.False(hole.gameObject.activeSelf);
 	}
 
-	[Theory] // Job 22
+	[Theory]
 	[InlineData("map_ce", "track Music/music/map")]
 	[InlineData("level1", "track Music/music/level_2")]
 	[InlineData("level13", null)]
@@ -346,7 +346,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(track, log.FirstOrDefault(x => x.StartsWith("track")));
 	}
 
-	[Fact] // Job 23
+	[Fact]
 	public void BriefingShowsTheLevelAndClosesOnce()
 	{
 		Boot("level0");
@@ -366,7 +366,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(1, Count("event LevelGameStart"));
 	}
 
-	[Fact] // Job 24
+	[Fact]
 	public void AFirstSpellShowsItsAchievementOnceAndTheMapUndimsIt()
 	{
 		Boot("level1", NoTutorial);
@@ -393,7 +393,7 @@ public class LevelTests : GameFixture
 		Assert.Equal("", Text("level1/ui/achievement/title"));
 	}
 
-	[Fact] // Job 25
+	[Fact]
 	public void GoalRowsCountRepairsCompleteOnceAndHighlightOnHover()
 	{
 		Boot("level1");
@@ -413,7 +413,7 @@ public class LevelTests : GameFixture
 		Assert.Equal(1, Count("event HideHoleCmd"));
 	}
 
-	[Fact] // Job 26
+	[Fact]
 	public void CostHintMarksShortResourcesAndTheMissingWorkersHouse()
 	{
 		Boot("level1");

@@ -9,7 +9,7 @@ public class MapTests : GameFixture
 {
 	const string C = "map/window/scroll/content/";
 
-	[Fact] // Job 1
+	[Fact]
 	public void LevelButtonsShowTheirStateNumberAndHint()
 	{
 		Boot("map_ce", p => { p.storage["level_1_avalible"] = true; p.storage["level_1_best_stars"] = 2; p.storage["level_1_passed"] = true; p.storage["comics1_open"] = true; });
@@ -60,7 +60,7 @@ public class MapTests : GameFixture
 		Assert.Equal(text, UILevelMapAdvancedButton.GetTextLevelNum(level));
 	}
 
-	[Theory] // Job 2
+	[Theory]
 	[InlineData(true)]
 	[InlineData(false)]
 	public void RatingPromptAndMoreGamesShowOnce(bool accept)
@@ -78,7 +78,7 @@ public class MapTests : GameFixture
 		Assert.Null(Go("map/more_games"));
 	}
 
-	[Fact] // Job 3
+	[Fact]
 	public void MapOpensOnTheNextLevelScrolledToItWithTheScore()
 	{
 		Boot("map_ce", p => { p.storage["latest_map_button"] = 2; p.storage["move_map_forward"] = true; p.storage["level_3_avalible"] = true; p.storage["level_1_score"] = 1234; p.storage["level_59_score"] = 1000; });
@@ -100,7 +100,7 @@ public class MapTests : GameFixture
 		Assert.Equal(x, Go("fx-icon-loop").transform.position.x);
 	}
 
-	[Fact] // Job 4
+	[Fact]
 	public void DoubleClickPlaysTheLevel()
 	{
 		Boot("map_ce", p => { p.storage["level_2_avalible"] = true; p.storage["move_map_forward"] = true; });
@@ -140,7 +140,7 @@ public class MapTests : GameFixture
 		Assert.Equal(after, PlayerPrefs.HasKey("level_after_appsell") ? PlayerPrefs.GetString("level_after_appsell") : null);
 	}
 
-	[Fact] // Job 5
+	[Fact]
 	public void EdgeAndRollButtonsScrollTheMap()
 	{
 		Boot("map_ce");
@@ -170,7 +170,7 @@ public class MapTests : GameFixture
 		Assert.Equal(direction, System.Math.Sign(scroll.horizontalNormalizedPosition - start));
 	}
 
-	[Theory] // Job 6
+	[Theory]
 	[InlineData("main_menu", "mainmenu")]
 	[InlineData("leaderboard", "leaderboards")]
 	[InlineData("castle", "castle")]
@@ -201,7 +201,7 @@ public class MapTests : GameFixture
 		Assert.Equal(paid, Go("map/window/appsell") == null);
 	}
 
-	[Fact] // Job 7
+	[Fact]
 	public void FinishingLevel9ShowsItsComic()
 	{
 		Boot("level9", p => { });
@@ -225,7 +225,7 @@ public class MapTests : GameFixture
 		Assert.Equal(scene, UIGlobalMapWindow.GetNextSceneAfterLevel(level));
 	}
 
-	[Fact] // Job 8
+	[Fact]
 	public void AchievementsDimWhenLockedAndHintOnPress()
 	{
 		Boot("map_ce", p => p.storage["achievement_spell_1_unlocked"] = true);
@@ -236,7 +236,7 @@ public class MapTests : GameFixture
 		Assert.Equal("Apprentice: cast your first spell", Text("map/hint/text"));
 	}
 
-	[Fact] // Job 9
+	[Fact]
 	public void SaleButtonStartsADayAndCountsDownToItsEnd()
 	{
 		Boot("map_ce");

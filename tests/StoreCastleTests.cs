@@ -8,7 +8,7 @@ public class StoreCastleTests : GameFixture
 {
 	const string W = "leaderboards/window/", S = "appsell/store/sale/", U = "castle_ui/";
 
-	[Fact] // Job 10
+	[Fact]
 	public void LeaderboardsRankProfilesWithRivalsAndPageThroughLevels()
 	{
 		Boot("leaderboards", p => { p.storage["level_0_score"] = 450; p.storage["level_0_time"] = 200; });
@@ -53,7 +53,7 @@ public class StoreCastleTests : GameFixture
 		Assert.Equal(text, UILeaderboardWindow.FormatTime(time));
 	}
 
-	[Fact] // Job 11
+	[Fact]
 	public void StoreOffersTheSaleAndGivesTheButtonsBackWhenUnpaid()
 	{
 		Boot("map_ce");
@@ -117,7 +117,7 @@ public class StoreCastleTests : GameFixture
 		Assert.False(PlayerPrefs.HasKey("level_after_appsell"));
 	}
 
-	[Fact] // Job 12
+	[Fact]
 	public void CastleItemsPreviewOnHoverAndAreBoughtWithStars()
 	{
 		Boot("castle", p => { p.storage["level_0_best_stars"] = 3; p.storage["level_1_best_stars"] = 2; });
